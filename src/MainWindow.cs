@@ -39,6 +39,7 @@ namespace Memotterun
 
             UCT1.DataContext = new MRTab1();
             MRSpeech MRS = MRSpeech.GetInstance;
+            UCT1.CBOX01.ItemsSource = MRFilesList.GetInstance.FilesList;
             UCT1.CBOX02.ItemsSource = MRS.VList;
             
             UCT2.DataContext = new MRTab2();
