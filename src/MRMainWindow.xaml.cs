@@ -164,14 +164,12 @@ namespace Memotterun
                 // attribute is honoured by binary serialization, while XmlSerializer writes only
                 // public members.
                 serializer.Serialize(sw, this);
+                MRData.Tab1LV01Modify = false;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Memo - XML Write", MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
-            // The modified flag is cleared even when writing threw, so a failed save is not
-            // reported as unsaved.
-            MRData.Tab1LV01Modify = false;
         }
     }
 

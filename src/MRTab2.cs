@@ -55,8 +55,7 @@ namespace Memotterun
             // Asks before a drop replaces unsaved rows; answering No leaves the list untouched.
             if (MRData.Tab2LV02Modify)
             {
-                // The file name shown comes from FileDirT1, not FileDirT2.
-                if (MessageBox.Show((MRData.FileDirT1 == "" ? "" : "「" + Path.GetFileName(MRData.FileDirT1) + "」\n" ) + "データは変更されていますが、未保存状態です。\n" +
+                if (MessageBox.Show((MRData.FileDirT2 == "" ? "" : "「" + Path.GetFileName(MRData.FileDirT2) + "」\n" ) + "データは変更されていますが、未保存状態です。\n" +
                                     "表示されているデータを消去してもよろしいですか？", "Memotterun Data - Clear", 
                                      MessageBoxButton.YesNo, MessageBoxImage.Asterisk) == MessageBoxResult.No)
                 {

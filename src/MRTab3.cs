@@ -162,6 +162,7 @@ namespace Memotterun
                 // Writes with the encoding picked in CBOX05, which can differ from the one used to
                 // load.
                 System.IO.File.WriteAllText(FilePath, MW.UCT3.TBOX06.Text, Encoding.GetEncoding(MW.UCT3.CBOX05.SelectionBoxItem.ToString()));
+                _inputText = MW.UCT3.TBOX06.Text;
             }
             catch (Exception ex)
             {

@@ -212,6 +212,7 @@ namespace Memotterun
             }
             // The search result is not tied to a file, so the title drops the file name.
             MW.Title = "めもってるん";
+            MW.UCT2.LV02.ItemsSource = GrepMemoItems;
             AdjustLv2Columns();
         }
 
@@ -267,14 +268,12 @@ namespace Memotterun
                     // XML形式で書き出す
                     xmlser.Serialize(strmw, this);
                 }
+                MRData.Tab2LV02Modify = false;
             }
             catch (Exception mstr)
             {
                 MessageBox.Show(mstr.Message, "MemoData Write", MessageBoxButton.OK, MessageBoxImage.Warning);
             }
-            // Cleared even when serialization threw above, so a failed write still counts as
-            // saved.
-            MRData.Tab2LV02Modify = false;
         }
         #endregion //Method
     }

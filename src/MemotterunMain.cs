@@ -163,6 +163,9 @@ namespace Memotterun
                         MRData.Tab2LV02Modify = false;
                     }
 
+                    //--------------- Encoding Selected ---------------
+                    View.UCT3.CBOX05.SelectedIndex = Properties.Settings.Default.Enc;
+
                     if (File.Exists(Properties.Settings.Default.FilePathUC3))
                     {
                         MRT3.FileLoad(Properties.Settings.Default.FilePathUC3);
@@ -174,8 +177,6 @@ namespace Memotterun
                     View.UCT1.CBOX02.SelectedIndex = Properties.Settings.Default.VoiceUC1;
                     View.UCT2.CBOX04.SelectedIndex = Properties.Settings.Default.VoiceUC2;
                     View.UCT3.CBOX06.SelectedIndex = Properties.Settings.Default.VoiceUC3;
-                    //--------------- Encoding Selected ---------------
-                    View.UCT3.CBOX05.SelectedIndex = Properties.Settings.Default.Enc;
 
                     // Speech Volume, Rate Pre-select
                     View.CBox_Vol.SelectedIndex = Properties.Settings.Default.Volume;
