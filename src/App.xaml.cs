@@ -16,8 +16,8 @@ namespace Memotterun
 
         private void App_DispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)
         {
-            // TargetSite can be null for some exceptions, which would throw inside this handler.
-            string errorMember = e.Exception.TargetSite.Name;
+            // TargetSite can be null for some exceptions; the method name is then left blank.
+            string errorMember = e.Exception.TargetSite?.Name;
             string errorMessage = e.Exception.Message;
             string inMessage = string.Format(@"例外が{0}で発生。プログラムを継続しますか？
 エラーメッセージ：{1}", errorMember, errorMessage);

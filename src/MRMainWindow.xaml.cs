@@ -71,7 +71,7 @@ namespace Memotterun
                 }
                 // A missing file leaves one placeholder item so the list is never empty.
                 MemoItems.Add(new MemoItem { TITLE = "Non title", MEMO = "Non memo" });
-                MRData.FileNameT1 = "";
+                MRData.FileDirT1 = "";
                 MW.Title = "めもってるん";
                 return;
             }
@@ -88,9 +88,12 @@ namespace Memotterun
                 }
                 catch (Exception ex)
                 {
-                    // On a parse failure the items stay cleared, yet the path is still recorded
-                    // and the file still added to the recent list below.
+                    // On a parse failure the items stay cleared and no file is current, so a later
+                    // save cannot overwrite this file or the previous one with the cleared list.
                     MessageBox.Show(ex.Message, "Memo - XML Load", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    MRData.FileDirT1 = "";
+                    MW.Title = "めもってるん";
+                    return;
                 }
             }
 
@@ -128,9 +131,12 @@ namespace Memotterun
 
             if (SFileDialog.ShowDialog() == true)
             {
-                // The path is only recorded after the save call, and is recorded even if that save
-                // was refused or failed.
-                MDFileSave(SFileDialog.FileName);    //保存処理                
+                // The path is only recorded after the save call, and only when that save was
+                // neither refused nor failed.
+                if (!MDFileSave(SFileDialog.FileName))    //保存処理
+                {
+                    return;
+                }
                 MRData.FileDirT1 = SFileDialog.FileName; //参照中ファイル名保持
                 MRFilesList.GetInstance.AddFile();
                 MW.Title = MRData.FileNameT1 + " - めもってるん";
@@ -145,7 +151,8 @@ namespace Memotterun
         /// Memo.XMLファイルの保存
         /// </summary>
         /// <param name="FileName">保存ファイル名</param>
-        public void MDFileSave(string FileName)
+        /// <returns>書込みが成功したら true</returns>
+        public bool MDFileSave(string FileName)
         {
             // A read-only file is refused before opening, so the modified flag stays set and the
             // user is told to use another name.
@@ -153,7 +160,7 @@ namespace Memotterun
             {
                 //ファイルが書込禁止
                 MessageBox.Show("ファイルは読み取り専用に設定されています。\n読み取り専用属性を解除するか別の名前を付けて保存してください。", "Memo - XML Write", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                return;
+                return false;
             }
             try
             {
@@ -164,12 +171,14 @@ namespace Memotterun
                 // attribute is honoured by binary serialization, while XmlSerializer writes only
                 // public members.
                 serializer.Serialize(sw, this);
-                MRData.Tab1LV01Modify = false;
             }
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "Memo - XML Write", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                return false;
             }
+            MRData.Tab1LV01Modify = false;
+            return true;
         }
     }
 

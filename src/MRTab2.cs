@@ -103,15 +103,15 @@ namespace Memotterun
                 () => !string.IsNullOrEmpty(MW.UCT2.TBOX04.Text) & !string.IsNullOrEmpty(MW.UCT2.TBOX05.Text)));
 
         /// <summary>
-        /// Returns false and shows a message at the first clash. Title plus memo joined is compared
-        /// first, so "ab"+"c" also clashes with "a"+"bc". Otherwise an equal title alone or an
-        /// equal memo alone is enough to refuse.
+        /// Returns false and shows a message at the first clash. Title and memo both equal are
+        /// checked first; otherwise an equal title alone or an equal memo alone is enough to
+        /// refuse.
         /// </summary>
         bool hasSameText(string ttl, string mm, ObservableCollection<MemoItem> Items)
         {
             foreach (var item in Items)
             {
-                if (ttl + mm == item.TITLE + item.MEMO)
+                if (ttl == item.TITLE && mm == item.MEMO)
                 {
                     MessageBox.Show("“見出し”と“メモ”の項目は既に存在します。", "TEXT", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                     return false;

@@ -109,10 +109,15 @@ namespace Memotterun
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "TextFile - Read", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                // A failed read leaves the cleared box tied to no file, as after TextClr.
+                _inputText = string.Empty;
+                TextModify();
+                MRData.FileDirT3 = "";
+                MW.Title = "めもってるん";
+                return;
             }
             Keyboard.ClearFocus();
 
-            // The path and title are set even when the read failed.
             MRData.FileDirT3 = FPath;
             MW.Title = MRData.FileNameT3 + " - めもってるん";
             // Assigning _inputText directly skips the setter, so TextModify starts from a clean
@@ -137,9 +142,11 @@ namespace Memotterun
 
             if (result == true)
             {
-                TextFileSave(StSaveFile.FileName);
-                // FileDirT3 is updated after the save call, even if the write failed.
-                MRData.FileDirT3 = StSaveFile.FileName;
+                // FileDirT3 is updated after the save call, only when the write succeeded.
+                if (TextFileSave(StSaveFile.FileName))
+                {
+                    MRData.FileDirT3 = StSaveFile.FileName;
+                }
             }
             else
             {
@@ -147,14 +154,15 @@ namespace Memotterun
             }
         }
 
-        public void TextFileSave(string FilePath)
+        /// <returns>書込みが成功したら true</returns>
+        public bool TextFileSave(string FilePath)
         {
             // A read-only target is refused before writing, since WriteAllText would throw on it.
             if (File.Exists(FilePath) && (File.GetAttributes(FilePath) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
             {
                 MessageBox.Show("ファイルは読み取り専用に設定されています。\n" +
                                 "読み取り専用属性を解除するか別の名前を付けて保存してください。", "Memo - XML Write", MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                return;
+                return false;
             }
 
             try
@@ -167,9 +175,12 @@ namespace Memotterun
             catch (Exception ex)
             {
                 MessageBox.Show(ex.Message, "TextFile - Write", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                // The modified state is left as it is, so the unsaved text is still warned about.
+                return false;
             }
 
             TextModify();
+            return true;
         }
 
         public void TBoxAddDragAndDropsFiles(List<string> dropFileList)
@@ -208,7 +219,9 @@ namespace Memotterun
         /// </summary>
         private bool CheckModify()
         {
-            TextModify();
+            // Pushes the box text without clearing the flag first, so a change already pushed
+            // when the box lost focus still counts.
+            MW.UCT3.TBOX06.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
             if (MRData.Tab3TB6Modify)
             {
                 var res = MessageBox.Show((MRData.FileDirT3 == "" ? "" : "「" + Path.GetFileName(MRData.FileDirT3) + "」\n") + 

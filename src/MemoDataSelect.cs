@@ -99,9 +99,12 @@ namespace Memotterun
                 }
                 catch (Exception mstr)
                 {
-                    // A parse failure is only reported; the path, title and clean flag are still
-                    // set to this file below.
+                    // A parse failure leaves the list cleared and tied to no file, so a later save
+                    // cannot overwrite a file with it.
                     MessageBox.Show(mstr.Message, "Memo - XML Load", MessageBoxButton.OK, MessageBoxImage.Information);
+                    MRData.FileDirT2 = "";
+                    MW.Title = "めもってるん";
+                    return;
                 }
             }
             // File name
@@ -231,9 +234,11 @@ namespace Memotterun
             bool? result = saveFileDialog.ShowDialog();
             if (result == true)
             {
-                MDSFileSave(saveFileDialog.FileName);
-                // The path is updated even if the write failed, because MDSFileSave reports errors
-                // but does not return them.
+                // The path is updated only when the write succeeded.
+                if (!MDSFileSave(saveFileDialog.FileName))
+                {
+                    return;
+                }
                 MRData.FileDirT2 = saveFileDialog.FileName;
                 MW.Title = MRData.FileNameT2 + " - めもってるん";
             }
@@ -247,7 +252,8 @@ namespace Memotterun
         /// ファイル処理    XmlSerializerを使用したファイル保存
         /// </summary>
         /// <param name="FileName"></param>
-        public void MDSFileSave(string FileName)
+        /// <returns>書込みが成功したら true</returns>
+        public bool MDSFileSave(string FileName)
         {
             // 保存対象のファイルが存在していて、かつ読取り専用の属性がついていたら処理をしない
             if (File.Exists(FileName) && (File.GetAttributes(FileName) & FileAttributes.ReadOnly) == FileAttributes.ReadOnly)
@@ -256,7 +262,7 @@ namespace Memotterun
                 // is left unchanged.
                 MessageBox.Show("ファイルは読み取り専用に設定されています。\n読み取り専用属性を解除するか別の名前を付けて保存してください。", "Memo - XML Write",
                     MessageBoxButton.OK, MessageBoxImage.Warning);
-                return;
+                return false;
             }
             try
             {
@@ -268,12 +274,14 @@ namespace Memotterun
                     // XML形式で書き出す
                     xmlser.Serialize(strmw, this);
                 }
-                MRData.Tab2LV02Modify = false;
             }
             catch (Exception mstr)
             {
                 MessageBox.Show(mstr.Message, "MemoData Write", MessageBoxButton.OK, MessageBoxImage.Warning);
+                return false;
             }
+            MRData.Tab2LV02Modify = false;
+            return true;
         }
         #endregion //Method
     }

@@ -893,9 +893,9 @@ namespace Memotterun
         {
             foreach (MemoItem itm in Items)
             {
-                // The test joins headline and memo, so "ab"+"c" matches an existing "a"+"bc". A
-                // matching headline alone, or a matching memo alone, also blocks the add.
-                if (ttl + mm == itm.TITLE + itm.MEMO)
+                // A matching headline and memo, a matching headline alone, or a matching memo
+                // alone blocks the add.
+                if (ttl == itm.TITLE && mm == itm.MEMO)
                 {
                     {
                         string msg = "“見出し”と“メモ”の項目は既に存在します。";

@@ -371,14 +371,13 @@ namespace Memotterun
             }
         }
         /// <summary>
-        /// Rejects a row whose title, memo, or joined text matches an existing one. The joined
-        /// check can also hit other pairs, for example "ab"+"c" against "a"+"bc".
+        /// Rejects a row whose title, memo, or both match an existing one.
         /// </summary>
         private bool hasSameText(string ttl, string mm, ObservableCollection<MemoItem> Items)
         {
             foreach (MemoItem item in Items)
             {
-                if (ttl + mm == item.TITLE + item.MEMO)
+                if (ttl == item.TITLE && mm == item.MEMO)
                 {
                     MessageBox.Show("“見出し”と“メモ”の項目は既に存在します。", "TEXT", MessageBoxButton.OK, MessageBoxImage.Information);
                     return false;

@@ -24,11 +24,12 @@ namespace Memotterun
         {
             // DragDropEffectsをドロップ先に合わせて変更する
 
-            List<string> dropDataList = (e.Data.GetData(DataFormats.FileDrop) as string[]).ToList();
+            // Non-file data such as dragged text gives an empty list, which is refused below.
+            List<string> dropDataList = (e.Data.GetData(DataFormats.FileDrop) as string[] ?? new string[0]).ToList();
 
             // A single existing file is required; a folder fails File.Exists, so folders are
             // refused here too.
-            if (dropDataList.Count > 1 || !File.Exists(dropDataList[0]))
+            if (dropDataList.Count != 1 || !File.Exists(dropDataList[0]))
             {
                 e.Effects = DragDropEffects.None;
                 e.Handled = true;

@@ -22,10 +22,11 @@ namespace Memotterun
         {
             // DragDropEffectsをドロップ先に合わせて変更する
 
-            List<string> dropDataList = (e.Data.GetData(DataFormats.FileDrop) as string[]).ToList();
+            // Non-file data such as dragged text gives an empty list, which is refused below.
+            List<string> dropDataList = (e.Data.GetData(DataFormats.FileDrop) as string[] ?? new string[0]).ToList();
 
             // Multiple items or a folder are refused, so the drop handler only ever gets one file.
-            if (dropDataList.Count > 1 || !File.Exists(dropDataList[0]))
+            if (dropDataList.Count != 1 || !File.Exists(dropDataList[0]))
             {
                 e.Effects = DragDropEffects.None;
                 e.Handled = true;
