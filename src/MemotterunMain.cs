@@ -1011,13 +1011,13 @@ namespace Memotterun
                     {
                         // The index is kept because replacing the item drops it from the
                         // selection. It is then selected again.
-                        int Screen = View.UCT1.LV01.SelectedIndex;
+                        int ScLine = View.UCT1.LV01.SelectedIndex;
 
                         // The row is replaced as a new object with the current text boxes. The
                         // duplicate check used by Add is not applied here.
-                        MData.MemoItems[Screen] = new MemoItem(){TITLE = View.UCT1.TBOX01.Text, MEMO = View.UCT1.TBOX02.Text};
+                        MData.MemoItems[ScLine] = new MemoItem(){TITLE = View.UCT1.TBOX01.Text, MEMO = View.UCT1.TBOX02.Text};
 
-                        View.UCT1.LV01.SelectedIndex = Screen;
+                        View.UCT1.LV01.SelectedIndex = ScLine;
 
                         //---------------------Column Width Auto Adjust Start-----------------------------  
                         MData.AdjustLv1Columns();
@@ -1028,11 +1028,11 @@ namespace Memotterun
 
                     if (SelTab == 1)
                     {
-                        int Screen = View.UCT2.LV02.SelectedIndex;
+                        int ScLine = View.UCT2.LV02.SelectedIndex;
 
-                        MDataSel.GrepMemoItems[Screen] = new MemoItem(){TITLE = View.UCT2.TBOX04.Text, MEMO = View.UCT2.TBOX05.Text};
+                        MDataSel.GrepMemoItems[ScLine] = new MemoItem(){TITLE = View.UCT2.TBOX04.Text, MEMO = View.UCT2.TBOX05.Text};
 
-                        View.UCT2.LV02.SelectedIndex = Screen;
+                        View.UCT2.LV02.SelectedIndex = ScLine;
 
                         //---------------------Column Width Auto Adjust Start-----------------------------  
                         MDataSel.AdjustLv2Columns();

@@ -257,7 +257,7 @@ namespace Memotterun
         /// <summary>
         /// Cached once and reused for every notification about CBox1SelItem.
         /// </summary>
-        static readonly PropertyChangedEventArgs NamePropertyChangedEventArgs = new PropertyChangedEventArgs("CBox1SelItem");
+        static readonly PropertyChangedEventArgs CBox1SelItemPropertyChangedEventArgs = new PropertyChangedEventArgs("CBox1SelItem");
         #endregion // Event
 
         #region Public Property
@@ -289,7 +289,7 @@ namespace Memotterun
                         Application.Current.Dispatcher.BeginInvoke(
                             new System.Action(() =>
                             {
-                                PropertyChanged?.Invoke(this, NamePropertyChangedEventArgs);
+                                PropertyChanged?.Invoke(this, CBox1SelItemPropertyChangedEventArgs);
                             }), System.Windows.Threading.DispatcherPriority.ContextIdle, null);
                         return;
                     }
@@ -300,7 +300,7 @@ namespace Memotterun
                 {
                     this._cbox1SelItem = value;
                     MData.MDFileLoad(this._cbox1SelItem);
-                    PropertyChanged?.Invoke(this, NamePropertyChangedEventArgs);
+                    PropertyChanged?.Invoke(this, CBox1SelItemPropertyChangedEventArgs);
                 }
             }
         }
