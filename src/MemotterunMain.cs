@@ -732,7 +732,7 @@ namespace Memotterun
 
             sb.Append("言語（カルチャ情報） : " + Thread.CurrentThread.CurrentCulture.DisplayName + Environment.NewLine);
             sb.Append("コンピューター名 : " + Environment.MachineName + Environment.NewLine);
-            sb.Append("ログオンしている人のユーザー名 : " + Environment.UserName.ToString() + Environment.NewLine);
+            sb.Append("ログオンしている人のユーザー名 : " + Environment.UserName + Environment.NewLine);
 
             sb.Append(".NET Framework（現在）: " + Environment.Version + Environment.NewLine);
 
